@@ -380,7 +380,8 @@ namespace UnityEngine
                 if (mb.Send("Start") is IEnumerator routine) mb.StartCoroutine(routine);
             }
 
-            List<Collider> colliders = Live<Collider>().Where(c => c.enabled).ToList();
+            // As if moving bodies shared a layer that ignores itself: bodies meet only still colliders.
+            List<Collider> colliders = Live<Collider>().Where(c => c.enabled && c.GetComponent<Rigidbody>() == null).ToList();
             foreach (Rigidbody rb in Live<Rigidbody>().ToList())
             {
                 Transform t = rb.transform;
