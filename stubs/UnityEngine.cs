@@ -18,7 +18,6 @@ namespace UnityEngine
         internal bool destroyed;
         public virtual string name { get => objectName; set => objectName = value; }
         public static implicit operator bool(Object o) => o != null && !o.destroyed;
-        public override string ToString() => name;
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
@@ -189,7 +188,6 @@ namespace UnityEngine
     public struct Vector2
     {
         public float x, y;
-        public Vector2(float x, float y) { this.x = x; this.y = y; }
     }
 
     public struct Quaternion
