@@ -379,13 +379,13 @@ namespace UnityEngine
             }
 
             // As if moving bodies shared a layer that ignores itself: bodies meet only still colliders.
-            List<Collider> colliders = Live<Collider>().Where(c => c.enabled && c.GetComponent<Rigidbody>() == null).ToList();
+            List<Collider> colliders = Live<Collider>().Where(c => c.GetComponent<Rigidbody>() == null).ToList();
             foreach (Rigidbody rb in Live<Rigidbody>().ToList())
             {
                 Transform t = rb.transform;
                 t.position = t.position + rb.velocity * FrameTime;
-                Collider hit = colliders.FirstOrDefault(c => c.gameObject != rb.gameObject && c.enabled
-                    && c.gameObject.activeInHierarchy && !rb.met.Contains(c) && Overlap(t, c.transform));
+                Collider hit = colliders.FirstOrDefault(c => c.enabled && c.gameObject.activeInHierarchy
+                    && !rb.met.Contains(c) && Overlap(t, c.transform));
                 if (hit == null) continue;
                 rb.met.Add(hit);
                 Send(rb.gameObject, "OnCollisionEnter", new Collision(hit.gameObject));
