@@ -14,6 +14,7 @@ public class SoundManager : MonoBehaviour {
             _soundManager = this;
         } else {
             Destroy(gameObject);
+            return;
         }
 
         DontDestroyOnLoad(gameObject);
