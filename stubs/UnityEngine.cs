@@ -120,10 +120,9 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             Engine.tasks.Add(new Engine.Task
             {
-                owner = this, action = () => m.Invoke(this, null), repeat = repeatRate,
+                owner = this, action = () => Send(methodName), repeat = repeatRate,
                 due = Engine.now + time, dueFrame = Engine.frame + 1
             });
         }
