@@ -104,17 +104,17 @@ public class GameUI : MonoBehaviour
 	public void backGroundOnEvent()
 	{
 		Debug.Log("backGroundOnEvent");
-		backGround.onTouchBegin.Add(ttt);
-		backGround.onTouchEnd.Add(aaa);
+		backGround.onTouchBegin.Add(backGroundOnTouchBegin);
+		backGround.onTouchEnd.Add(backGroundOnTouchEnd);
 	}
 	/// <summary>
 	/// cdNotfullbtn stays true only while the background is held down.
 	/// </summary>
-	public void ttt()
+	public void backGroundOnTouchBegin()
     {
 		GameManager.cdNotfullbtn = true;
 	}
-	public void aaa()
+	public void backGroundOnTouchEnd()
 	{
 		GameManager.cdNotfullbtn = false;
 	}
