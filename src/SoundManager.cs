@@ -30,11 +30,11 @@ public class SoundManager : MonoBehaviour {
 
     public void play(string name) {
         // The name must match an entry in sounds, or s is null here.
-        Sound s = Array.Find(sounds, Sound => Sound.name == name);
+        Sound s = Array.Find(sounds, sound => sound.name == name);
         s.source.Play();
     }
     public void stop(string name) {
-        Sound s = Array.Find(sounds, Sound => Sound.name == name);
+        Sound s = Array.Find(sounds, sound => sound.name == name);
         s.source.Stop();
     }
     void Start()
