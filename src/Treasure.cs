@@ -60,7 +60,7 @@ public class Treasure : MonoBehaviour {
             int winTime =  PlayerPrefs.GetInt("WinTime");
             // Integer division makes the reward step every ten wins: count 1 to 9 gives 4, 10 to
             // 19 gives 8, 25 gives 12.
-            int earnNum = (Mathf.FloorToInt((winTime / 10)) + 1) * 4;
+            int earnNum = (winTime / 10 + 1) * 4;
             PlayerPrefs.SetInt("diamondNum", (PlayerPrefs.GetInt("diamondNum") + earnNum));
             //完成关卡就增加钻石数量
             GameUI._Instance.showDiamondNum();

@@ -295,11 +295,6 @@ namespace UnityEngine
         public static int Range(int min, int max) => random.Next(min, max);
     }
 
-    public static class Mathf
-    {
-        public static int FloorToInt(float f) => (int)Math.Floor(f);
-    }
-
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
