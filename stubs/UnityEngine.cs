@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEngine.UI, UnityEngine.SceneManagement).
 // The engine is not rebuilt: this is a plain scene of objects, components and frames on a
 // simulated clock, with only the members that the game's scripts call. Engine.Run is the one
-// host-facing call: it runs frames of 1/60 s in the order that ../shared/DESIGN.md gives.
+// host-facing call: it runs frames of 1/60 s, each one Awake/OnEnable and Start for new
+// components, physics, Update, due Invokes and coroutines, LateUpdate, then removal of the destroyed.
 using System;
 using System.Collections;
 using System.Collections.Generic;

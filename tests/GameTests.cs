@@ -4,8 +4,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Each job through the scene that example/ builds and the touches it delivers.</summary>
-public class JobTests
+/// <summary>The game played through the scene that example/ builds and the touches it delivers.</summary>
+public class GameTests
 {
     readonly StringWriter log = new StringWriter();
     static LevelScript Level => Example.level;
@@ -13,7 +13,7 @@ public class JobTests
     static float Mask => GameUI._Instance.mask.y;
     static int Score => GameManager.score;
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(log);
         PlayerPrefs.DeleteAll();
